@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MISSITIONMANAGER : MonoBehaviour {
+	public static bool hasPassed, booli;
+	public static int enemykilled, bulletfired, missionnumber;
+}
