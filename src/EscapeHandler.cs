@@ -13,11 +13,10 @@ public class EscapeHandler : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// GetKey is true every physics step while the key is held, so one long press can step through
-	/// more than one panel.
+	/// GetKeyDown is true only on the frame the key goes down, so one press steps back one panel.
 	/// </summary>
-	void FixedUpdate () {
-        if (Input.GetKey(KeyCode.Escape))
+	void Update () {
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             // Only the first visible panel in this order is handled; the exit panel is reached
             // from the main menu.
