@@ -15,16 +15,20 @@ public class Bullet : MonoBehaviour {
 	}
 	void Update () {
 		// With a factor of 1.0 the lerp jumps straight to targettime, so time runs at 0.3 while
-		// the bullet lives.
-		Time.timeScale = Mathf.Lerp(Time.timeScale , targettime ,1.0f);
+		// the bullet lives; a pause (time scale 0) is left alone until Resume.
+		if (Time.timeScale > 0f) Time.timeScale = Mathf.Lerp(Time.timeScale , targettime ,1.0f);
 		Debug.Log(Time.timeScale);
 	}
 	void OnCollisionEnter (Collision obj){
 			BulletCollided = true;
 			camera.transform.parent = null;
 		camera.GetComponent<actioncamera>().looktarget = obj.gameObject;
-			// Normal speed comes back on impact, before the bullet is destroyed.
+			// Normal speed comes back on impact; OnDestroy sets it again after this frame's Update.
 			Time.timeScale = 1.0f;
 			Destroy (gameObject);
+	}
+	void OnDestroy () {
+		// Ends the bullet time however the bullet goes, by a hit or by the five second timeout.
+		Time.timeScale = 1.0f;
 	}
 }

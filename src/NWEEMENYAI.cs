@@ -61,8 +61,8 @@ public class NWEEMENYAI : MonoBehaviour
 					// in a taller one.
 					gameObject.GetComponent<UnityEngine.BoxCollider>().center = new Vector3(0,0.5f,0.15f);
 					gameObject.GetComponent<UnityEngine.BoxCollider>().size = new Vector3(0.63f,1f,0.79f);
-					// Rerolls until the new index differs from the previous point.
-					while (currentindex == previousindex)
+					// Rerolls until the new index differs from the previous point, unless there is only one.
+					while (currentindex == previousindex && petrolpoints.Length > 1)
 					{
 						int n = Random.Range(0, petrolpoints.Length);
 						currentindex = n;
@@ -194,7 +194,7 @@ public class NWEEMENYAI : MonoBehaviour
 				gameObject.GetComponent<UnityEngine.BoxCollider>().center= new Vector3(0,0.5f,0.15f);
 				gameObject.GetComponent<UnityEngine.BoxCollider>().size=new Vector3(0.63f,1f,0.79f);
 				timer1 += Time.deltaTime;
-				if (gameObject.GetComponent<UnityEngine.AudioSource>() != null)
+				if (gameObject.GetComponent<UnityEngine.AudioSource>() != null && !audio.isPlaying)
 				{
 					audio.Play();
 				}

@@ -110,8 +110,8 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0)
         {
-            if (t > 0) Engine.doomed.Add((obj, Time.time + t));
-            else ((GameObject)obj).Remove();
+            // Even without a delay the object goes at the end of the frame, after this frame's updates.
+            Engine.doomed.Add((obj, Time.time + t));
         }
 
         /// <summary>Copies a game object with its children and components; references inside the copy point into it.</summary>
@@ -173,6 +173,8 @@ namespace UnityEngine
 
         internal void Remove()
         {
+            if (destroyed) return;
+            SendMessage("OnDestroy");
             destroyed = true;
             Engine.objects.Remove(this);
             transform.parent?.children.Remove(transform);
@@ -302,7 +304,9 @@ namespace UnityEngine
     {
         public float volume = 1;
         public int timesPlayed;
-        public void Play() => timesPlayed++;
+        // No clip ends here, so a source that was played stays playing.
+        public bool isPlaying;
+        public void Play() => (timesPlayed, isPlaying) = (timesPlayed + 1, true);
     }
 
     public class Animation : Component
@@ -355,7 +359,7 @@ namespace UnityEngine
             foreach (var d in doomed.Where(d => Time.time >= d.at).ToArray())
             {
                 doomed.Remove(d);
-                if (!d.obj.destroyed) Object.Destroy(d.obj);
+                ((GameObject)d.obj).Remove();
             }
             Input.EndFrame();
             if (requested is int level) Load(level);

@@ -50,6 +50,8 @@ public class LevelTests : GameTest
         Assert.True(Angle(bullet.GetComponent<Rigidbody>().velocity, bullet.forward) < 0.1f);
         Assert.InRange(camera.transform.position.x - bullet.position.x, -100, 100);
         Assert.InRange(camera.transform.position.y - bullet.position.y, -100, 100);
+        Assert.Contains("timeScale=0 panels=PausePanel ", Do("click PauseButton"));
+        Assert.Contains("timeScale=0.3 panels=HUDPanel ", Do("click ResumeButton"));
         Until(() => GameObject.FindGameObjectWithTag("Bullet") == null, 200);
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(camera.transform.parent);
@@ -66,6 +68,7 @@ public class LevelTests : GameTest
         Assert.Equal(1, Count("Bullet"));
         Do("frames 60");
         Assert.Equal(0, Count("Bullet") + Count("ActionCamera"));
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -163,6 +166,16 @@ public class LevelTests : GameTest
         Assert.NotEqual(0, guard.currentindex);
         Assert.True(Vector3.Distance(guard.transform.position, guard.petrolpoints[guard.currentindex].transform.position) < 1);
         Until(() => Count("EnemyBullet") > 0, 600);
+    }
+
+    [Fact]
+    public void EnemyWithOnePointChangesPositionToIt()
+    {
+        Play();
+        var guard = Enemy("guard");
+        guard.petrolpoints = guard.petrolpoints[..1];
+        guard.cruttentStatus = NWEEMENYAI.Status.changeingposition;
+        Assert.True(System.Threading.Tasks.Task.Run(() => Until(() => guard.cruttentStatus == NWEEMENYAI.Status.firing, 10)).Wait(5000));
     }
 
     [Fact]
