@@ -57,7 +57,7 @@ public static class Host
         var status = $"{Application.loadedLevelName} timeScale={Time.timeScale} panels={string.Join(",", panels)}";
         var health = GameObject.Find("Health");
         if (health == null) return status;
-        var enemies = GameObject.FindObjectsOfType<NWEEMENYAI>().Select(e => $" {e.name}={e.cruttentStatus}{e.transform.position}");
+        var enemies = GameObject.FindObjectsOfType<NewEnemyAI>().Select(e => $" {e.name}={e.cruttentStatus}{e.transform.position}");
         return status + $" health={health.GetComponent<dfProgressBar>().Value} zoomed={GameObject.FindObjectsOfType<GunHanddle>()[0].zoomed}" + string.Concat(enemies);
     }
 }
@@ -165,9 +165,9 @@ public static class Scenes
 
         var enemyBullet = new GameObject("EnemyBullet");
         enemyBullet.MakePrefab();
-        Enemy("commander", NWEEMENYAI.Status.petrol, -10, enemyBullet);
-        Enemy("soldier", NWEEMENYAI.Status.relaxedpetrol, 10, enemyBullet);
-        player.transform.LookAt(Enemy("guard", NWEEMENYAI.Status.idel, 0, enemyBullet).transform);
+        Enemy("commander", NewEnemyAI.Status.petrol, -10, enemyBullet);
+        Enemy("soldier", NewEnemyAI.Status.relaxedpetrol, 10, enemyBullet);
+        player.transform.LookAt(Enemy("guard", NewEnemyAI.Status.idel, 0, enemyBullet).transform);
     }
 
     /// <summary>The player's bullet: it carries its own action camera.</summary>
@@ -182,7 +182,7 @@ public static class Scenes
         return bullet;
     }
 
-    static NWEEMENYAI Enemy(string name, NWEEMENYAI.Status status, float x, GameObject bullet)
+    static NewEnemyAI Enemy(string name, NewEnemyAI.Status status, float x, GameObject bullet)
     {
         var enemy = new GameObject(name);
         enemy.transform.position = new Vector3(x, 0, 30);
@@ -190,7 +190,7 @@ public static class Scenes
         enemy.AddComponent<BoxCollider>();
         enemy.AddComponent<Animation>();
         enemy.AddComponent<AudioSource>();
-        var ai = enemy.AddComponent<NWEEMENYAI>();
+        var ai = enemy.AddComponent<NewEnemyAI>();
         (ai.cruttentStatus, ai.targettag, ai.bullet, ai.accuracy, ai.standwhilepetroltime) = (status, "Player", bullet, 2, 2);
         ai.petrolpoints = new[] { Point(x, 30), Point(x + 4, 30), Point(x + 4, 34) };
         ai.hidingpoint = Point(x, 36);

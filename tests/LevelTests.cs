@@ -13,7 +13,7 @@ public class LevelTests : GameTest
     static void Play() => Do("click Play2Button");
     static int Count(string name) => GameObject.FindObjectsOfType<Transform>().Count(t => t.name == name);
     static float Angle(Vector3 a, Vector3 b) => MathF.Acos(Math.Clamp(N.Vector3.Dot(N.Vector3.Normalize(a), N.Vector3.Normalize(b)), -1, 1)) * 180 / MathF.PI;
-    static NWEEMENYAI Enemy(string name) => Get<NWEEMENYAI>(name);
+    static NewEnemyAI Enemy(string name) => Get<NewEnemyAI>(name);
     static void Until(Func<bool> done, int frames)
     {
         for (var i = 0; i < frames && !done(); i++) Do("frames 1");
@@ -134,10 +134,10 @@ public class LevelTests : GameTest
         Play();
         Do("click Fire");
         Do("frames 50");
-        Assert.Equal(NWEEMENYAI.Status.idel, Enemy("guard").cruttentStatus);
+        Assert.Equal(NewEnemyAI.Status.idel, Enemy("guard").cruttentStatus);
         Do("frames 90");
         foreach (var name in new[] { "commander", "soldier", "guard" })
-            Assert.Equal(NWEEMENYAI.Status.runtohide, Enemy(name).cruttentStatus);
+            Assert.Equal(NewEnemyAI.Status.runtohide, Enemy(name).cruttentStatus);
         var guard = Enemy("guard");
         Until(() => Count("EnemyBullet") > 0, 700);
         Assert.True(Vector3.Distance(guard.transform.position, guard.hidingpoint.transform.position) < 1);
@@ -150,10 +150,10 @@ public class LevelTests : GameTest
     {
         Play();
         var guard = Enemy("guard");
-        guard.cruttentStatus = NWEEMENYAI.Status.firing;
-        Until(() => guard.cruttentStatus == NWEEMENYAI.Status.hiding, 2500);
+        guard.cruttentStatus = NewEnemyAI.Status.firing;
+        Until(() => guard.cruttentStatus == NewEnemyAI.Status.hiding, 2500);
         Assert.Equal(4, Count("EnemyBullet"));
-        Until(() => guard.cruttentStatus == NWEEMENYAI.Status.firing, 300);
+        Until(() => guard.cruttentStatus == NewEnemyAI.Status.firing, 300);
     }
 
     [Fact]
@@ -161,8 +161,8 @@ public class LevelTests : GameTest
     {
         Play();
         var guard = Enemy("guard");
-        guard.cruttentStatus = NWEEMENYAI.Status.changeingposition;
-        Until(() => guard.cruttentStatus == NWEEMENYAI.Status.firing, 200);
+        guard.cruttentStatus = NewEnemyAI.Status.changeingposition;
+        Until(() => guard.cruttentStatus == NewEnemyAI.Status.firing, 200);
         Assert.NotEqual(0, guard.currentindex);
         Assert.True(Vector3.Distance(guard.transform.position, guard.petrolpoints[guard.currentindex].transform.position) < 1);
         Until(() => Count("EnemyBullet") > 0, 600);
@@ -174,8 +174,8 @@ public class LevelTests : GameTest
         Play();
         var guard = Enemy("guard");
         guard.petrolpoints = guard.petrolpoints[..1];
-        guard.cruttentStatus = NWEEMENYAI.Status.changeingposition;
-        Assert.True(System.Threading.Tasks.Task.Run(() => Until(() => guard.cruttentStatus == NWEEMENYAI.Status.firing, 10)).Wait(5000));
+        guard.cruttentStatus = NewEnemyAI.Status.changeingposition;
+        Assert.True(System.Threading.Tasks.Task.Run(() => Until(() => guard.cruttentStatus == NewEnemyAI.Status.firing, 10)).Wait(5000));
     }
 
     [Fact]

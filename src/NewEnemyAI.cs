@@ -4,12 +4,12 @@ using System.Collections;
 /// Enemy state machine: each frame the current status chooses the animation, collider shape and
 /// NavMeshAgent target; reaching points, timers and shot counts move it between states.
 /// </summary>
-public class NWEEMENYAI : MonoBehaviour 
+public class NewEnemyAI : MonoBehaviour 
 {
 	 public enum Status{firing,hiding,changeingposition,idel,runtohide,petrol,holdingcaptive,relaxedpetrol}
 	 public GameObject []petrolpoints;
 	 public int currentindex,previousindex;
-	 public NWEEMENYAI.Status cruttentStatus;
+	 public NewEnemyAI.Status cruttentStatus;
 	 string currentanimation;
 	 public string targettag;
 	 bool dead,pointchange;
@@ -37,7 +37,7 @@ public class NWEEMENYAI : MonoBehaviour
 		}
 
 		// Patrol states need a first destination here; other states set theirs when they run.
-		if (cruttentStatus==NWEEMENYAI.Status.petrol || cruttentStatus==NWEEMENYAI.Status.relaxedpetrol)
+		if (cruttentStatus==NewEnemyAI.Status.petrol || cruttentStatus==NewEnemyAI.Status.relaxedpetrol)
 		{
 			gameObject.GetComponent<UnityEngine.NavMeshAgent>().SetDestination(petrolpoints[currentindex].transform.position);
 		}
@@ -48,7 +48,7 @@ public class NWEEMENYAI : MonoBehaviour
 		if (!dead)
 		{
 			animation.Play(currentanimation);
-			if(cruttentStatus==NWEEMENYAI.Status.changeingposition)
+			if(cruttentStatus==NewEnemyAI.Status.changeingposition)
 			{
 				gameObject.GetComponent<UnityEngine.NavMeshAgent>().enabled = true;
 				// pointchange makes the new point get picked once per entry into this state;
@@ -73,10 +73,10 @@ public class NWEEMENYAI : MonoBehaviour
 				// Arrival means being within 1 unit of the point.
 				if(Vector3.Distance(transform.position,petrolpoints[currentindex].transform.position) < 1)
 				{
-					cruttentStatus=NWEEMENYAI.Status.firing;
+					cruttentStatus=NewEnemyAI.Status.firing;
 				}
 			}
-			if(cruttentStatus==NWEEMENYAI.Status.petrol)
+			if(cruttentStatus==NewEnemyAI.Status.petrol)
 			{
 				gameObject.GetComponent<UnityEngine.NavMeshAgent>().enabled = true;
 				if (transform.name=="commander")
@@ -98,7 +98,7 @@ public class NWEEMENYAI : MonoBehaviour
 					gameObject.GetComponent<UnityEngine.NavMeshAgent>().SetDestination(petrolpoints[currentindex].transform.position);
 				}
 			}
-			if(cruttentStatus==NWEEMENYAI.Status.relaxedpetrol)
+			if(cruttentStatus==NewEnemyAI.Status.relaxedpetrol)
 			{
 				if(Vector3.Distance(transform.position,petrolpoints[currentindex].transform.position) < 1)
 				{
@@ -142,16 +142,16 @@ public class NWEEMENYAI : MonoBehaviour
 					}
 				}
 			}
-			if (cruttentStatus==NWEEMENYAI.Status.idel)
+			if (cruttentStatus==NewEnemyAI.Status.idel)
 			{
 				currentanimation = "Idle";
 				gameObject.GetComponent<UnityEngine.NavMeshAgent>().enabled = false;
 			}
-			if (cruttentStatus==NWEEMENYAI.Status.holdingcaptive)
+			if (cruttentStatus==NewEnemyAI.Status.holdingcaptive)
 			{
 				currentanimation="Standing";
 			}
-			if (cruttentStatus==NWEEMENYAI.Status.runtohide)
+			if (cruttentStatus==NewEnemyAI.Status.runtohide)
 			{
 				gameObject.GetComponent<UnityEngine.NavMeshAgent>().enabled = true;
 				if (transform.name=="commander"){
@@ -167,10 +167,10 @@ public class NWEEMENYAI : MonoBehaviour
 				gameObject.GetComponent<UnityEngine.NavMeshAgent>().SetDestination(hidingpoint.transform.position);
 				if(Vector3.Distance(transform.position,hidingpoint.transform.position) < 1)
 				{
-					cruttentStatus=NWEEMENYAI.Status.firing;
+					cruttentStatus=NewEnemyAI.Status.firing;
 				}
 			}
-			if (cruttentStatus==NWEEMENYAI.Status.firing)
+			if (cruttentStatus==NewEnemyAI.Status.firing)
 			{
 				gameObject.GetComponent<UnityEngine.BoxCollider>().center=new Vector3(0.11f,0.77f,0.02f);
 				gameObject.GetComponent<UnityEngine.BoxCollider>().size=new Vector3(0.52f,1.62f,0.36f);
@@ -188,7 +188,7 @@ public class NWEEMENYAI : MonoBehaviour
 					fireray();
 				}
 			}
-			if (cruttentStatus==NWEEMENYAI.Status.hiding)
+			if (cruttentStatus==NewEnemyAI.Status.hiding)
 			{
 				currentanimation="Crouch";
 				gameObject.GetComponent<UnityEngine.BoxCollider>().center= new Vector3(0,0.5f,0.15f);
@@ -201,7 +201,7 @@ public class NWEEMENYAI : MonoBehaviour
 				if (timer1 > Random.Range(4, 6)) 
 				{
 					timer1 = 0;
-					cruttentStatus=NWEEMENYAI.Status.firing;
+					cruttentStatus=NewEnemyAI.Status.firing;
 					pointchange = false;
 				}
 			}
@@ -210,7 +210,7 @@ public class NWEEMENYAI : MonoBehaviour
 			if (shotfired>3)
 			{
 				shotfired=0;
-				cruttentStatus = NWEEMENYAI.Status.hiding;
+				cruttentStatus = NewEnemyAI.Status.hiding;
 				pointchange = false;
 			}
 			// Any object tagged Bullet starts the delayed switch to runtohide; flag keeps it to
@@ -228,7 +228,7 @@ public class NWEEMENYAI : MonoBehaviour
 	IEnumerator delaytochangestate()
 	{
 		yield return new WaitForSeconds(1.0f);
-		cruttentStatus = NWEEMENYAI.Status.runtohide;
+		cruttentStatus = NewEnemyAI.Status.runtohide;
 	}
 
 
