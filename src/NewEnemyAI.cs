@@ -9,7 +9,7 @@ public class NewEnemyAI : MonoBehaviour
 	 public enum Status{firing,hiding,changeingposition,idel,runtohide,petrol,holdingcaptive,relaxedpetrol}
 	 public GameObject []petrolpoints;
 	 public int currentindex,previousindex;
-	 public NewEnemyAI.Status cruttentStatus;
+	 public Status cruttentStatus;
 	 string currentanimation;
 	 public string targettag;
 	 bool dead,pointchange;
@@ -37,9 +37,9 @@ public class NewEnemyAI : MonoBehaviour
 		}
 
 		// Patrol states need a first destination here; other states set theirs when they run.
-		if (cruttentStatus==NewEnemyAI.Status.petrol || cruttentStatus==NewEnemyAI.Status.relaxedpetrol)
+		if (cruttentStatus==Status.petrol || cruttentStatus==Status.relaxedpetrol)
 		{
-			gameObject.GetComponent<UnityEngine.NavMeshAgent>().SetDestination(petrolpoints[currentindex].transform.position);
+			gameObject.GetComponent<NavMeshAgent>().SetDestination(petrolpoints[currentindex].transform.position);
 		}
 	}
 	// Update is called once per frame
@@ -48,9 +48,9 @@ public class NewEnemyAI : MonoBehaviour
 		if (!dead)
 		{
 			animation.Play(currentanimation);
-			if(cruttentStatus==NewEnemyAI.Status.changeingposition)
+			if(cruttentStatus==Status.changeingposition)
 			{
-				gameObject.GetComponent<UnityEngine.NavMeshAgent>().enabled = true;
+				gameObject.GetComponent<NavMeshAgent>().enabled = true;
 				// pointchange makes the new point get picked once per entry into this state;
 				// hiding and the shot limit clear it.
 				if (!pointchange)
@@ -59,26 +59,25 @@ public class NewEnemyAI : MonoBehaviour
 					currentanimation="CrouchRun";
 					// Low, crouched collider shape shared with runtohide and hiding; firing swaps
 					// in a taller one.
-					gameObject.GetComponent<UnityEngine.BoxCollider>().center = new Vector3(0,0.5f,0.15f);
-					gameObject.GetComponent<UnityEngine.BoxCollider>().size = new Vector3(0.63f,1f,0.79f);
+					gameObject.GetComponent<BoxCollider>().center = new Vector3(0,0.5f,0.15f);
+					gameObject.GetComponent<BoxCollider>().size = new Vector3(0.63f,1f,0.79f);
 					// Rerolls until the new index differs from the previous point, unless there is only one.
 					while (currentindex == previousindex && petrolpoints.Length > 1)
 					{
-						int n = Random.Range(0, petrolpoints.Length);
-						currentindex = n;
+						currentindex = Random.Range(0, petrolpoints.Length);
 					}
 					previousindex = currentindex;
-					gameObject.GetComponent<UnityEngine.NavMeshAgent>().SetDestination(petrolpoints[currentindex].transform.position);
+					gameObject.GetComponent<NavMeshAgent>().SetDestination(petrolpoints[currentindex].transform.position);
 				}
 				// Arrival means being within 1 unit of the point.
 				if(Vector3.Distance(transform.position,petrolpoints[currentindex].transform.position) < 1)
 				{
-					cruttentStatus=NewEnemyAI.Status.firing;
+					cruttentStatus=Status.firing;
 				}
 			}
-			if(cruttentStatus==NewEnemyAI.Status.petrol)
+			if(cruttentStatus==Status.petrol)
 			{
-				gameObject.GetComponent<UnityEngine.NavMeshAgent>().enabled = true;
+				gameObject.GetComponent<NavMeshAgent>().enabled = true;
 				if (transform.name=="commander")
 				{
 					currentanimation="Move_Walk225";
@@ -86,7 +85,7 @@ public class NewEnemyAI : MonoBehaviour
 				else{
 					currentanimation="RelaxedWalk";
 				}
-				gameObject.GetComponent<UnityEngine.NavMeshAgent>().speed = 1;
+				gameObject.GetComponent<NavMeshAgent>().speed = 1;
 				if(Vector3.Distance(transform.position,petrolpoints[currentindex].transform.position) < 1)
 				{
 					currentindex++;
@@ -95,10 +94,10 @@ public class NewEnemyAI : MonoBehaviour
 					{
 						currentindex = 0;
 					}
-					gameObject.GetComponent<UnityEngine.NavMeshAgent>().SetDestination(petrolpoints[currentindex].transform.position);
+					gameObject.GetComponent<NavMeshAgent>().SetDestination(petrolpoints[currentindex].transform.position);
 				}
 			}
-			if(cruttentStatus==NewEnemyAI.Status.relaxedpetrol)
+			if(cruttentStatus==Status.relaxedpetrol)
 			{
 				if(Vector3.Distance(transform.position,petrolpoints[currentindex].transform.position) < 1)
 				{
@@ -107,7 +106,7 @@ public class NewEnemyAI : MonoBehaviour
 					if(currentindex==1)
 					{
 						currentanimation="Idle";
-						gameObject.GetComponent<UnityEngine.NavMeshAgent>().enabled=false;
+						gameObject.GetComponent<NavMeshAgent>().enabled=false;
 						flag2=true;
 					}
 					else{
@@ -120,9 +119,9 @@ public class NewEnemyAI : MonoBehaviour
 					}
 					// SetDestination runs only while the agent is enabled, so it is skipped during
 					// the standing pause.
-					if(gameObject.GetComponent<UnityEngine.NavMeshAgent>().enabled)
+					if(gameObject.GetComponent<NavMeshAgent>().enabled)
 					{
-						gameObject.GetComponent<UnityEngine.NavMeshAgent>().SetDestination(petrolpoints[currentindex].transform.position);
+						gameObject.GetComponent<NavMeshAgent>().SetDestination(petrolpoints[currentindex].transform.position);
 					}
 				}
 				if(flag2)
@@ -131,49 +130,49 @@ public class NewEnemyAI : MonoBehaviour
 					if(ideltimer>=standwhilepetroltime)
 					{
 						ideltimer=0;
-						gameObject.GetComponent<UnityEngine.NavMeshAgent>().enabled=true;
+						gameObject.GetComponent<NavMeshAgent>().enabled=true;
 						flag2=false;
 						currentanimation="RelaxedWalk";
-						if(gameObject.GetComponent<UnityEngine.NavMeshAgent>().enabled)
+						if(gameObject.GetComponent<NavMeshAgent>().enabled)
 						{
-							gameObject.GetComponent<UnityEngine.NavMeshAgent>().SetDestination(petrolpoints[currentindex].transform.position);
+							gameObject.GetComponent<NavMeshAgent>().SetDestination(petrolpoints[currentindex].transform.position);
 						}
 
 					}
 				}
 			}
-			if (cruttentStatus==NewEnemyAI.Status.idel)
+			if (cruttentStatus==Status.idel)
 			{
 				currentanimation = "Idle";
-				gameObject.GetComponent<UnityEngine.NavMeshAgent>().enabled = false;
+				gameObject.GetComponent<NavMeshAgent>().enabled = false;
 			}
-			if (cruttentStatus==NewEnemyAI.Status.holdingcaptive)
+			if (cruttentStatus==Status.holdingcaptive)
 			{
 				currentanimation="Standing";
 			}
-			if (cruttentStatus==NewEnemyAI.Status.runtohide)
+			if (cruttentStatus==Status.runtohide)
 			{
-				gameObject.GetComponent<UnityEngine.NavMeshAgent>().enabled = true;
+				gameObject.GetComponent<NavMeshAgent>().enabled = true;
 				if (transform.name=="commander"){
 					currentanimation="Move_Sprint450";
-					gameObject.GetComponent<UnityEngine.NavMeshAgent>().speed=5;
+					gameObject.GetComponent<NavMeshAgent>().speed=5;
 				}
 				else{
 					currentanimation="CrouchRun";
-					gameObject.GetComponent<UnityEngine.NavMeshAgent>().speed=3;
+					gameObject.GetComponent<NavMeshAgent>().speed=3;
 				}
-				gameObject.GetComponent<UnityEngine.BoxCollider>().center= new Vector3(0,0.5f,0.15f);
-				gameObject.GetComponent<UnityEngine.BoxCollider>().size=new Vector3(0.63f,1f,0.79f);
-				gameObject.GetComponent<UnityEngine.NavMeshAgent>().SetDestination(hidingpoint.transform.position);
+				gameObject.GetComponent<BoxCollider>().center= new Vector3(0,0.5f,0.15f);
+				gameObject.GetComponent<BoxCollider>().size=new Vector3(0.63f,1f,0.79f);
+				gameObject.GetComponent<NavMeshAgent>().SetDestination(hidingpoint.transform.position);
 				if(Vector3.Distance(transform.position,hidingpoint.transform.position) < 1)
 				{
-					cruttentStatus=NewEnemyAI.Status.firing;
+					cruttentStatus=Status.firing;
 				}
 			}
-			if (cruttentStatus==NewEnemyAI.Status.firing)
+			if (cruttentStatus==Status.firing)
 			{
-				gameObject.GetComponent<UnityEngine.BoxCollider>().center=new Vector3(0.11f,0.77f,0.02f);
-				gameObject.GetComponent<UnityEngine.BoxCollider>().size=new Vector3(0.52f,1.62f,0.36f);
+				gameObject.GetComponent<BoxCollider>().center=new Vector3(0.11f,0.77f,0.02f);
+				gameObject.GetComponent<BoxCollider>().size=new Vector3(0.52f,1.62f,0.36f);
 				currentanimation="StandingFire";
 				var lookPos=player.transform.position - transform.position;
 				// Zeroing y keeps the turn to yaw only.
@@ -188,20 +187,20 @@ public class NewEnemyAI : MonoBehaviour
 					fireray();
 				}
 			}
-			if (cruttentStatus==NewEnemyAI.Status.hiding)
+			if (cruttentStatus==Status.hiding)
 			{
 				currentanimation="Crouch";
-				gameObject.GetComponent<UnityEngine.BoxCollider>().center= new Vector3(0,0.5f,0.15f);
-				gameObject.GetComponent<UnityEngine.BoxCollider>().size=new Vector3(0.63f,1f,0.79f);
+				gameObject.GetComponent<BoxCollider>().center= new Vector3(0,0.5f,0.15f);
+				gameObject.GetComponent<BoxCollider>().size=new Vector3(0.63f,1f,0.79f);
 				timer1 += Time.deltaTime;
-				if (gameObject.GetComponent<UnityEngine.AudioSource>() != null && !audio.isPlaying)
+				if (gameObject.GetComponent<AudioSource>() != null && !audio.isPlaying)
 				{
 					audio.Play();
 				}
 				if (timer1 > Random.Range(4, 6)) 
 				{
 					timer1 = 0;
-					cruttentStatus=NewEnemyAI.Status.firing;
+					cruttentStatus=Status.firing;
 					pointchange = false;
 				}
 			}
@@ -210,7 +209,7 @@ public class NewEnemyAI : MonoBehaviour
 			if (shotfired>3)
 			{
 				shotfired=0;
-				cruttentStatus = NewEnemyAI.Status.hiding;
+				cruttentStatus = Status.hiding;
 				pointchange = false;
 			}
 			// Any object tagged Bullet starts the delayed switch to runtohide; flag keeps it to
@@ -228,7 +227,7 @@ public class NewEnemyAI : MonoBehaviour
 	IEnumerator delaytochangestate()
 	{
 		yield return new WaitForSeconds(1.0f);
-		cruttentStatus = NewEnemyAI.Status.runtohide;
+		cruttentStatus = Status.runtohide;
 	}
 
 
